@@ -106,7 +106,7 @@ public class Animals : MonoBehaviour
         if (!isDie)
         {
             PlayerInView = false;
-            if (playerInRange)
+            if (!playerInRange)
             {
                 anim.SetBool("runing", false);
                 GetComponent<AudioSource>().pitch = 1f;

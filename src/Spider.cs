@@ -5,15 +5,4 @@ using UnityEngine;
 /// </summary>
 public class Spider : Animals
 {
-    // Start is called before the first frame update
-    void Start()
-    {
-        
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-        
-    }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         public float speed = 1;
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string state;
@@ -50,6 +50,7 @@ namespace UnityEngine
         internal override void Cloned()
         {
             bools = new Dictionary<string, bool>(bools);
+            behaviours = new List<StateMachineBehaviour>(behaviours);
         }
 
         public void Play(string stateName) => Enter(stateName, true);
