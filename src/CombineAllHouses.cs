@@ -50,9 +50,9 @@ public class CombineAllHouses : MonoBehaviour
         CombineInstance[] FinalMesh = new CombineInstance[1];
 
         FinalMesh[0].mesh = mesh;
-        // The merged mesh is already in world space. This second pass applies combinedObj's own
-        // local-to-world matrix on top of it.
-        FinalMesh[0].transform = combinedObj.transform.localToWorldMatrix;
+        // The merged mesh is in world space. This second pass brings it into combinedObj's own
+        // space, so it is drawn where the houses stand.
+        FinalMesh[0].transform = combinedObj.transform.worldToLocalMatrix;
 
         Mesh mesh1 = new Mesh();
         mesh1.CombineMeshes(FinalMesh, false);

@@ -89,7 +89,7 @@ public class HouseCombiner : MonoBehaviour
             }
         }
         CreateCombinedMesh(ciMeshesWalls, combinedwallObj, combinedWallList);
-        CreateCombinedMesh(ciMeshesWindow, combinedWindowObj, combinedWallList);
+        CreateCombinedMesh(ciMeshesWindow, combinedWindowObj, combinedwindoList);
     }
 
 

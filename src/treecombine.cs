@@ -81,6 +81,7 @@ public class treecombine : MonoBehaviour
                     combineInstance.mesh = meshFilter.mesh;
                     combineInstance.transform = meshFilter.transform.localToWorldMatrix;
                     combineInstances.Add(combineInstance);
+                    vertexCount += meshFilter.mesh.vertexCount;
                 }
 
 
