@@ -68,8 +68,6 @@ namespace UnityEngine
 
         public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
-
         void Enter(string stateName, bool again)
         {
             if (stateName != state || again)
