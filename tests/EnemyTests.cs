@@ -66,14 +66,15 @@ public class EnemyTests
         Assert.Equal(2, GameManagerScript.instance.agresiveEnemieskilled);
         Assert.Single(Enemies(ZombieType.Agresive));
 
-        int made = EngineHost.objects.Count(o => o.GetComponent<Zombee>() && o.GetComponent<Zombee>().zombietype == ZombieType.Agresive);
+        int Made() => EngineHost.objects.Count(o => o.GetComponent<Zombee>() && o.GetComponent<Zombee>().zombietype == ZombieType.Agresive);
+        int made = Made();
         Host.Run(8);
         Enemies(ZombieType.Normal)[0].TakeDamage(100, Vector3.zero);
         Host.Run(12.5f);
         Assert.Equal(0, GameManagerScript.instance.normalEnemiesKilled);
         Assert.Equal(7, Enemies(ZombieType.Agresive).Length);
         Assert.True(aggressive[0].gameObject.activeSelf && aggressive[1].gameObject.activeSelf);
-        Assert.Equal(made + 4, EngineHost.objects.Count(o => o.GetComponent<Zombee>() && o.GetComponent<Zombee>().zombietype == ZombieType.Agresive));
+        Assert.Equal(made + 4, Made());
     }
 
     [Theory]
@@ -204,7 +205,7 @@ public class EnemyTests
         Assert.Equal(1f, sound.pitch);
 
         spider.PlayerDetected();
-        Transform player = GameObject.Find("Player").transform;
+        Transform player = Player.transform;
         NavMeshAgent nav = spider.GetComponent<NavMeshAgent>();
         Host.Run(Host.Frame);
         Assert.Equal(player.position, nav.destination);
