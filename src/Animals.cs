@@ -27,12 +27,23 @@ public class Animals : MonoBehaviour
     private bool isPlayerEnter;
     private float stopingDistance;
     private bool checkForWavePointStay;
+    private int startHealth;
+
+    /// <summary>
+    /// Keeps the health set on the prefab, so OnEnable can give each life its full health.
+    /// </summary>
+    private void Awake()
+    {
+        startHealth = health;
+    }
+
     /// <summary>
     /// Resets all state here because a dead animal is only deactivated and may be enabled again.
     /// </summary>
     private void OnEnable()
     {
         isDie = false;
+        health = startHealth;
         playerInRange = false;
         wonderPoint = 0;
         reach = false;
@@ -189,12 +200,14 @@ public class Animals : MonoBehaviour
             GetComponent<Rigidbody>().useGravity = true; 
             GetComponent<Rigidbody>().useGravity =false;
             // The die trigger fires only on the first lethal hit, so further hits on the body do
-            // not replay it.
+            // not replay it or deactivate it again.
             if (!isDie)
+            {
                 anim.SetTrigger("die");
+                // The body stays for 10 seconds, then is deactivated. OnEnable resets it for reuse.
+                Invoke("DisableZombie", 10);
+            }
             isDie = true;
-            // The body stays for 10 seconds, then is deactivated. OnEnable resets it for reuse.
-            Invoke("DisableZombie", 10);
         }
         if (!isDie)
         {

@@ -34,6 +34,15 @@ public class Zombee : MonoBehaviour
     private float stopingDistance;
     private bool checkForWavePointStay;
     private bool PlayerInView;
+    private int startHealth;
+
+    /// <summary>
+    /// Keeps the health set on the prefab, so OnEnable can give each life its full health.
+    /// </summary>
+    private void Awake()
+    {
+        startHealth = zombieHealth;
+    }
 
     /// <summary>
     /// Resets all per-life state, because DisableZombie only deactivates the object and it can be
@@ -42,6 +51,7 @@ public class Zombee : MonoBehaviour
     private void OnEnable()
     {
         isZombieDie = false;
+        zombieHealth = startHealth;
         playerInRange = false;
         wonderPoint = 0;
         reach = false;
@@ -158,15 +168,16 @@ public class Zombee : MonoBehaviour
             GetComponent<Rigidbody>().useGravity = false;
             transform.position = new Vector3(transform.position.x, -0.7f, transform.position.z);
 
-            // Guarded so the die trigger fires only on the first lethal hit.
+            // Guarded so the die trigger fires and the kill is counted only on the first lethal
+            // hit.
             if (!isZombieDie)
             {
                 anim.SetTrigger("die");
+                // The 10 s delay leaves the body in place for the death animation before the kill
+                // is counted.
+                Invoke("DisableZombie", 10f);
             }
             isZombieDie = true;
-            // The 10 s delay leaves the body in place for the death animation before the kill is
-            // counted.
-            Invoke("DisableZombie", 10f);
         }
 
         else if (!isZombieDie)

@@ -156,16 +156,22 @@ public class EnemyTests
         Assert.Equal(2, blood.enabledTimes);
 
         zombie.TakeDamage(100, Vector3.zero);
+        Host.Run(5);
         zombie.TakeDamage(100, Vector3.zero);
         Assert.Equal(1, dies.entered);
         Assert.False(zombie.GetComponent<CapsuleCollider>().enabled);
+        Host.Run(5);
+        Assert.False(zombie.gameObject.activeSelf);
 
-        zombie.gameObject.SetActive(false);
         zombie.gameObject.SetActive(true);
         Host.Run(Host.Frame);
         Assert.False(zombie.playerInRange);
         Assert.True(zombie.GetComponent<CapsuleCollider>().enabled && zombie.GetComponent<NavMeshAgent>().enabled);
         Assert.Contains(zombie.wonderPoints, p => p.transform.position == zombie.GetComponent<NavMeshAgent>().destination);
+        Host.Run(5);
+        Assert.Equal(1, GameManagerScript.instance.agresiveEnemieskilled);
+        zombie.TakeDamage(10, Vector3.zero);
+        Assert.Equal(90, zombie.zombieHealth);
     }
 
     [Fact]
@@ -217,8 +223,15 @@ public class EnemyTests
         Assert.Contains(spider.wonderPoints, p => p.transform.position == nav.destination);
 
         spider.TakeDamage(100, Vector3.zero);
-        Host.Run(10);
+        Host.Run(5);
+        spider.TakeDamage(100, Vector3.zero);
+        Host.Run(5);
         Assert.False(spider.gameObject.activeSelf);
+        GameManagerScript.instance.GenrateBear();
+        Host.Run(5);
+        Assert.True(spider.gameObject.activeSelf);
+        spider.TakeDamage(10, Vector3.zero);
+        Assert.Equal(90, spider.health);
     }
 
     [Fact]
