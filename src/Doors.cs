@@ -16,7 +16,7 @@ public class Doors : MonoBehaviour
         if (transform.parent.name == "PlayerHouseWall")
         {
             GetComponent<Animation>().enabled = false;
-            transform.localRotation = new Quaternion(0, 90, 0, 0);
+            transform.localRotation = Quaternion.Euler(0, 90, 0);
             GetComponent<Doors>().enabled = false;
         }
     }

@@ -70,6 +70,7 @@ public class treecombine : MonoBehaviour
 
             // The true argument still finds mesh filters on the tree just deactivated.
             MeshFilter[] meshFilters = individualTreeParent.transform.GetChild(i).GetComponentsInChildren<MeshFilter>(true);
+            int treeStart = combineInstances.Count;
 
             foreach (var meshFilter in meshFilters)
             {
@@ -88,12 +89,12 @@ public class treecombine : MonoBehaviour
             }
 
 
-            // i-- redoes this tree after the current batch is flushed. RemoveAt drops the instance
-            // added last.
+            // i-- redoes this tree after the current batch is flushed. RemoveRange drops the
+            // instances this tree added.
             if (vertexCount > vertexLimit)
             {
                 i--;
-                combineInstances.RemoveAt(combineInstances.Count - 1);
+                combineInstances.RemoveRange(treeStart, combineInstances.Count - treeStart);
                 CreateCombinedMesh(combineInstances, combinedWoodObj, combinedWoodList);
                 combineInstances.Clear();
                 vertexCount = 0;
