@@ -103,7 +103,7 @@ public class HouseCombiner : MonoBehaviour
 
         // Placed at the origin with no rotation because the vertices already hold world positions;
         // reparenting keeps that world position.
-        GameObject combinedObject = (GameObject)Instantiate(meshHolderObj, Vector3.zero, Quaternion.identity);
+        GameObject combinedObject = Instantiate(meshHolderObj, Vector3.zero, Quaternion.identity);
         combinedObject.transform.parent = combinedMeshParent;
         combinedObject.GetComponent<MeshFilter>().mesh = combinedBranchMesh;
         combinedObject.isStatic = true;

@@ -46,7 +46,7 @@ public class treecombine : MonoBehaviour
             float ranZ = Random.Range(minVaues.z, maxVaues.z);
 
             Vector3 pos = new Vector3(ranX, 0, ranZ);
-            GameObject instance = Instantiate(treeObj, pos, Quaternion.identity) as GameObject;
+            GameObject instance = Instantiate(treeObj, pos, Quaternion.identity);
             instance.transform.parent = individualTreeParent;
             instance.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         }
@@ -113,7 +113,7 @@ public class treecombine : MonoBehaviour
     {
         Mesh mesh = new Mesh();
         mesh.CombineMeshes(meshDataList.ToArray());
-        GameObject combindedObj = Instantiate(meshHolderObj, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject combindedObj = Instantiate(meshHolderObj, Vector3.zero, Quaternion.identity);
         combindedObj.transform.parent = combinedMeshParent;
         combindedObj.GetComponent<MeshFilter>().mesh = mesh;
         combindedObj.isStatic = true;
