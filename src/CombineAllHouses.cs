@@ -15,7 +15,7 @@ public class CombineAllHouses : MonoBehaviour
     private void Start()
     {
         housesWals = GetComponentsInChildren<MeshRenderer>();
-        CombineTrees();
+        CombineHouses();
     }
 
 
@@ -24,7 +24,7 @@ public class CombineAllHouses : MonoBehaviour
 
     }
 
-    private void CombineTrees()
+    private void CombineHouses()
     {
         List<CombineInstance> combineInstances = new List<CombineInstance>();
         for (int i = 0; i < housesWals.Length; i++)

@@ -28,7 +28,7 @@ public class HouseCombiner : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        CombineTrees(); //Combine all trees into a single tree.
+        CombineHouses(); //Combine the walls and the windows into one mesh each.
     }
 
 
@@ -48,7 +48,7 @@ public class HouseCombiner : MonoBehaviour
         }
     }
 
-    void CombineTrees()
+    void CombineHouses()
     {
 
         List<CombineInstance> ciMeshesWalls = new List<CombineInstance>();
@@ -69,7 +69,7 @@ public class HouseCombiner : MonoBehaviour
 
             // Reading .material gives an instanced copy whose name ends in " (Instance)";
             // stripping it lets the name match the asset name below.
-            string objectName = meshFilter.GetComponent<MeshRenderer>().material.name.Replace(" (Instance)", string.Empty);
+            string materialName = meshFilter.GetComponent<MeshRenderer>().material.name.Replace(" (Instance)", string.Empty);
             Material[] m = meshFilter.GetComponent<MeshRenderer>().materials;
 
             // Checked before the wall name, so a renderer with several materials always goes to
@@ -80,7 +80,7 @@ public class HouseCombiner : MonoBehaviour
                 ciWalls.transform = meshFilter.transform.localToWorldMatrix;
                 ciMeshesWindow.Add(ciWalls);
             }
-            else if (objectName == "Walls_Map_1A") //condition for identify walls.(if  have multiple materials make it window)
+            else if (materialName == "Walls_Map_1A") //condition for identify walls.(if  have multiple materials make it window)
             {
                 ciWalls.mesh = meshFilter.mesh;
                 ciWalls.transform = meshFilter.transform.localToWorldMatrix;
@@ -96,16 +96,16 @@ public class HouseCombiner : MonoBehaviour
 
     void CreateCombinedMesh(List<CombineInstance> meshDataList, GameObject meshHolderObj, List<GameObject> combinedHolderList)
     {
-        Mesh combinedBranchMesh = new Mesh();
+        Mesh combinedMesh = new Mesh();
         // The transforms stored above are localToWorldMatrix, so the merged vertices are already
         // in world space.
-        combinedBranchMesh.CombineMeshes(meshDataList.ToArray()); //take all the mesh data and use mesh.combine instance to create one big tree.
+        combinedMesh.CombineMeshes(meshDataList.ToArray()); //take all the mesh data and use mesh.combine instance to create one big mesh.
 
         // Placed at the origin with no rotation because the vertices already hold world positions;
         // reparenting keeps that world position.
         GameObject combinedObject = Instantiate(meshHolderObj, Vector3.zero, Quaternion.identity);
         combinedObject.transform.parent = combinedMeshParent;
-        combinedObject.GetComponent<MeshFilter>().mesh = combinedBranchMesh;
+        combinedObject.GetComponent<MeshFilter>().mesh = combinedMesh;
         combinedObject.isStatic = true;
         combinedHolderList.Add(combinedObject);
     }
