@@ -35,8 +35,8 @@ public class CombineAllHouses : MonoBehaviour
             MeshRenderer meshRenderer = gameobject.GetComponent<MeshRenderer>();
             // Reading .material creates an instance whose name ends in " (Instance)". The suffix
             // is stripped before comparing names.
-            string name = meshRenderer.material.name.Replace(" (Instance)", string.Empty);
-            if (name =="No Name")
+            string materialName = meshRenderer.material.name.Replace(" (Instance)", string.Empty);
+            if (materialName =="No Name")
             {
                 combineInstance.mesh = meshFilter.mesh;
                 combineInstance.transform = meshFilter.transform.localToWorldMatrix;

@@ -110,11 +110,11 @@ public class GenrationPoints : MonoBehaviour
 
             totalGenratedEnemies++;
 
-            GameObject gameObject = GetAggresiveEnemie();
+            GameObject enemy = GetAggresiveEnemie();
             // Wander points are taken in consecutive pairs. With 6 points: (0,1), (2,3), (4,5),
             // then back to (0,1). The length must be even, or wonderPoint + 1 runs past the end.
-            gameObject.GetComponent<Zombee>().wonderPoints[0] = agressiveWonderPoints[wonderPoint];
-            gameObject.GetComponent<Zombee>().wonderPoints[1] = agressiveWonderPoints[wonderPoint + 1];
+            enemy.GetComponent<Zombee>().wonderPoints[0] = agressiveWonderPoints[wonderPoint];
+            enemy.GetComponent<Zombee>().wonderPoints[1] = agressiveWonderPoints[wonderPoint + 1];
             wonderPoint += 2;
             wonderPoint %= agressiveWonderPoints.Length;
             Vector2 pos = Random.insideUnitCircle;
@@ -122,8 +122,8 @@ public class GenrationPoints : MonoBehaviour
             positionForGenrateEnemy++;
 
 
-            gameObject.transform.position = GetEnemyPosition(positionForGenrateEnemy);
-            gameObject.SetActive(true);
+            enemy.transform.position = GetEnemyPosition(positionForGenrateEnemy);
+            enemy.SetActive(true);
             yield return new WaitForSeconds(0.5f);
         }
         
@@ -152,23 +152,23 @@ public class GenrationPoints : MonoBehaviour
         for (int i = 0; i < number; i++)
         {
             totalGenratedEnemies++;
-            GameObject gameObject = GetNormalEnemie();
+            GameObject enemy = GetNormalEnemie();
             positionForGenrateEnemyOthers++;
-            gameObject.transform.position = GetEnemyPosition(positionForGenrateEnemyOthers);
+            enemy.transform.position = GetEnemyPosition(positionForGenrateEnemyOthers);
            
             
-            gameObject.SetActive(true);
+            enemy.SetActive(true);
             yield return new WaitForEndOfFrame();
         }
 
     }
     GameObject GetAggresiveEnemie()
     {
-        foreach (GameObject gameObject in agressivePooledObjects)
+        foreach (GameObject enemy in agressivePooledObjects)
         {
-            if (!gameObject.activeInHierarchy)
+            if (!enemy.activeInHierarchy)
             {
-                return gameObject;
+                return enemy;
             }
         }
         GameObject newObject = Instantiate(agrassiveEnemies[Random.Range(0,agrassiveEnemies.Length)]);
@@ -177,11 +177,11 @@ public class GenrationPoints : MonoBehaviour
     }
     GameObject GetNormalEnemie()
     {
-        foreach (GameObject gameObject in normalPoolesObjects)
+        foreach (GameObject enemy in normalPoolesObjects)
         {
-            if (!gameObject.activeInHierarchy)
+            if (!enemy.activeInHierarchy)
             {
-                return gameObject;
+                return enemy;
             }
         }
         GameObject newObject = Instantiate(otherEnemies[Random.Range(0,otherEnemies.Length)]);

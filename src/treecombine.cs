@@ -75,9 +75,9 @@ public class treecombine : MonoBehaviour
             foreach (var meshFilter in meshFilters)
             {
                 Material matToCheck = meshFilter.GetComponent<MeshRenderer>().material;
-                string name = matToCheck.name.Replace(" (Instance)", string.Empty);
+                string materialName = matToCheck.name.Replace(" (Instance)", string.Empty);
 
-                if (name == "fir")
+                if (materialName == "fir")
                 {
                     combineInstance.mesh = meshFilter.mesh;
                     combineInstance.transform = meshFilter.transform.localToWorldMatrix;
