@@ -16,19 +16,19 @@ public class GameManagerScript : MonoBehaviour
     public int agresiveEnemieskilled, normalEnemiesKilled;
     public bool isPickUpBtnVisibal;
     public bool isPlayerInZombieRange;
-    public delegate void GunPickUP(int i);
+    public delegate void GunPickUP(int weaponNumber);
     public static event GunPickUP gunpicked;
 
     private GameManagerScript()
     {
     }
 
-    public void callGunPicked(int i)
+    public void callGunPicked(int weaponNumber)
     {
         // The event is null while nothing is subscribed.
         if (gunpicked!= null)
         {
-            gunpicked(i);
+            gunpicked(weaponNumber);
         }
     }
     public void TogglePickUpBtn(bool value)

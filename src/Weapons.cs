@@ -55,30 +55,30 @@ public class Weapons : MonoBehaviour
     /// already holds it. Otherwise the left slot is replaced if it is selected, and the right slot
     /// in every other case. The new weapon always becomes the selected one.
     /// </summary>
-    public void PickedWeapon(int i)
+    public void PickedWeapon(int weaponNumber)
     {
-        if (rightWeapon == 0 && leftWeapon != i)
+        if (rightWeapon == 0 && leftWeapon != weaponNumber)
         {
-            rightWeapon = i;
-            selectedWeapon = i;
+            rightWeapon = weaponNumber;
+            selectedWeapon = weaponNumber;
         }
 
-        else if (leftWeapon == 0 && rightWeapon != i)
+        else if (leftWeapon == 0 && rightWeapon != weaponNumber)
         {
-            leftWeapon = i;
-            selectedWeapon = i;
+            leftWeapon = weaponNumber;
+            selectedWeapon = weaponNumber;
         }
 
         else if (selectedWeapon == leftWeapon)
         {
-            leftWeapon = i;
-            selectedWeapon = i;
+            leftWeapon = weaponNumber;
+            selectedWeapon = weaponNumber;
         }
 
         else
         {
-            rightWeapon = i;
-            selectedWeapon = i;
+            rightWeapon = weaponNumber;
+            selectedWeapon = weaponNumber;
         }
         ChangeIcons();
     }
