@@ -10,7 +10,7 @@ public class RunBtnManager : MonoBehaviour,IPointerEnterHandler,IPointerExitHand
 {
     [SerializeField]
     private GameObject Player,RunBtn;
-    private bool isEventOccor;
+    private bool isWalking;
     private bool toggleisOn=false;
     public void OnPointerEnter(PointerEventData eventData)
     {
@@ -40,7 +40,7 @@ public class RunBtnManager : MonoBehaviour,IPointerEnterHandler,IPointerExitHand
     public void StartWalking()
     {
         // Each call flips the walking state, so two calls restore the previous one.
-        isEventOccor = !isEventOccor;
-         Player.GetComponent<FPSRigidBodyWalker>().SetWalking(isEventOccor);
+        isWalking = !isWalking;
+         Player.GetComponent<FPSRigidBodyWalker>().SetWalking(isWalking);
     }
 }
